@@ -130,6 +130,10 @@ public class DangerousBlock : MonoBehaviour {
 		filledWithChiled=true;
 		if(!alwaysOpen)
 		isOpen=false;
+		if(activateWhenOpen!=null && !isOpen){
+			tmp=activateWhenOpen.emission;
+			tmp.rateOverTime=0;
+		}
 		UpdateSprit();
 		myChiled=child;
 			if(!isDangerous){
