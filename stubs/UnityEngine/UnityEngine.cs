@@ -34,10 +34,11 @@ namespace UnityEngine {
 	}
 
 	public struct Color {
-		public float r,g,b,a;
+		// Only the alpha is kept: nothing reads the colour.
+		public float a;
 
 		public Color(float r,float g,float b,float a){
-			this.r=r;this.g=g;this.b=b;this.a=a;
+			this.a=a;
 		}
 	}
 
