@@ -45,7 +45,8 @@ public class GM : MonoBehaviour {
 
 	public void LoseHP(){
 		// healthSprites needs Hp+1 entries: with Hp 2, indices 2,1,0 are marked before Hp goes
-		// below zero.
+		// below zero; a loss after that, while the game over waits, changes nothing.
+		if(Hp<0){return;}
 		healthSprites[Hp].sprite=deadSprite;
 		Hp--;
 		SlowTime(0.5f,0.2f);

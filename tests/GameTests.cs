@@ -146,7 +146,9 @@ public class GameTests {
 		GM.myGM.LoseHP();
 		Assert.DoesNotContain("sound: lose",Sounds);
 		GM.myGM.LoseHP();
-		Assert.Contains("sound: lose",Sounds);
+		// Another dangerous box times out during the wait.
+		GM.myGM.LoseHP();
+		Assert.Single(Regex.Matches(Sounds,"sound: lose"));
 		Run("wait 4");
 		Assert.Equal(1,FaderAlpha);
 		Assert.Equal("door open",SpriteOf("Door"));
