@@ -43,7 +43,7 @@ public class DangerousBlock : MonoBehaviour {
 	/// for the whole wait.
 	/// </summary>
 	private  float DangerMarkShowSecBeforeKill=4f;
-	private ParticleSystem.EmissionModule tmp;
+	private ParticleSystem.EmissionModule emission;
 
 	// Use this for initialization
 	void Start () {
@@ -65,13 +65,13 @@ public class DangerousBlock : MonoBehaviour {
 		if(activateWhenOpen!=null){
 		    // EmissionModule is a struct handle; assigning through the copy still changes the
 		    // particle system.
-		    tmp=activateWhenOpen.emission;
-			tmp.rateOverTime=0;
+		    emission=activateWhenOpen.emission;
+			emission.rateOverTime=0;
 		}
 
 		if(activateWhenChildIsIn!=null){
-			tmp=activateWhenChildIsIn.emission;
-			tmp.rateOverTime=0;
+			emission=activateWhenChildIsIn.emission;
+			emission.rateOverTime=0;
 		}
 	}
 	
@@ -104,8 +104,8 @@ public class DangerousBlock : MonoBehaviour {
 		myChiled=null;
 		UpdateSprit();
 			if(activateWhenChildIsIn!=null){
-				tmp=activateWhenChildIsIn.emission;
-				tmp.rateOverTime=0;
+				emission=activateWhenChildIsIn.emission;
+				emission.rateOverTime=0;
 			}
 		// LoseHP is reached only after the child has been cleared, so the same child cannot cost
 		// two lives.
@@ -131,8 +131,8 @@ public class DangerousBlock : MonoBehaviour {
 		if(!alwaysOpen)
 		isOpen=false;
 		if(activateWhenOpen!=null && !isOpen){
-			tmp=activateWhenOpen.emission;
-			tmp.rateOverTime=0;
+			emission=activateWhenOpen.emission;
+			emission.rateOverTime=0;
 		}
 		UpdateSprit();
 		myChiled=child;
@@ -142,8 +142,8 @@ public class DangerousBlock : MonoBehaviour {
 			}
 
 			if(activateWhenChildIsIn!=null){
-				tmp=activateWhenChildIsIn.emission;
-				tmp.rateOverTime=activateWhenChildIsInRate;
+				emission=activateWhenChildIsIn.emission;
+				emission.rateOverTime=activateWhenChildIsInRate;
 			}
 			GetComponent<AudioSource>().clip=useSound;
 			GetComponent<AudioSource>().Play();
@@ -190,11 +190,11 @@ public class DangerousBlock : MonoBehaviour {
 		}
 
 		if(activateWhenOpen!=null){
-			tmp=activateWhenOpen.emission;
+			emission=activateWhenOpen.emission;
 			if(isOpen){
-				tmp.rateOverTime=10;
+				emission.rateOverTime=10;
 			}else{
-				tmp.rateOverTime=0;
+				emission.rateOverTime=0;
 			}
 	  }
 	}
@@ -209,8 +209,8 @@ public class DangerousBlock : MonoBehaviour {
 		CatchKid.kidCatcher.StartCoroutine(CatchKid.kidCatcher.DragObject());
 
 		if(activateWhenChildIsIn!=null){
-			tmp=activateWhenChildIsIn.emission;
-			tmp.rateOverTime=0;
+			emission=activateWhenChildIsIn.emission;
+			emission.rateOverTime=0;
 		}
 
 
