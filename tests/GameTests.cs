@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// One test a job of ../shared/JOBS.md, through the start's levels and commands. The stand-in keeps
+// Plays the game through the start's levels and commands. The stand-in keeps
 // the level in statics, so the tests stay in this one class, which runs one at a time.
 public class GameTests {
 
